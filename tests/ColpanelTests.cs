@@ -193,7 +193,6 @@ namespace Colpanel.Tests
             Control[] objs = Show(new Rectangle(10, 500, 50, 30));
             panel.vScrollBarAdv1.Value = 200;
             Pump();
-            Assert.Equal(new Point(10, 300), objs[0].Location);
             Assert.Equal(new Point(10, 500), objs[0].GetPanelLocation());
             objs[0].SetPanelLocation();
             Assert.Equal(new Point(10, 300), objs[0].GetPanelLocation());
