@@ -93,6 +93,10 @@ namespace Colpanel
         }
         void thisControlRemoved(object sender, ControlEventArgs e)
         {
+            e.Control.LocationChanged -= new EventHandler(objLocationChanged);
+            e.Control.SizeChanged -= new EventHandler(objChanged);
+            e.Control.VisibleChanged -= new EventHandler(objChanged);
+            e.Control.Disposed -= new EventHandler(objChanged);
             if (timershow != null)
                 timershow.Enabled = true;
         }
@@ -107,10 +111,8 @@ namespace Colpanel
                 {
                     e.Control.Tag = e.Control.Location;
                 }
-                else
+                else if (e.Control.Tag is Point)
                 {
-                    // This cast throws if Tag holds something other than a Point. The catch
-                    // reports it in a message box.
                     Point thistag = (Point)e.Control.Tag;
                     if (thistag.X < 30000 && thistag.Y < 30000)
                         e.Control.Tag = e.Control.Location;
@@ -208,7 +210,7 @@ namespace Colpanel
                         {
                             obj.Tag = obj.Location;
                         }
-                        else
+                        else if (obj.Tag is Point)
                         {
                             Point thistag = (Point)obj.Tag;
                             if (thistag.X < 30000 && thistag.Y < 30000)
@@ -245,9 +247,9 @@ namespace Colpanel
             bool b_width = false, b_height = false;
             foreach (Control obj in this.Controls)
             {
-                // Children without a Tag are left out of both the content size and the
-                // repositioning.
-                if (obj.Tag == null) continue;
+                // Children without a position in Tag are left out of both the content size and
+                // the repositioning.
+                if (!(obj.Tag is Point)) continue;
                 if (obj != vScrollBarAdv1 && obj != hScrollBarAdv1)//如果是滚动条不刷新
                 {
                     if (obj.Visible)
@@ -340,7 +342,7 @@ namespace Colpanel
                 Isobjchange = false;
                 foreach (Control obj in this.Controls)
                 {
-                    if (obj.Tag == null) continue;
+                    if (!(obj.Tag is Point)) continue;
                     if (obj != vScrollBarAdv1 && obj != hScrollBarAdv1)//如果是滚动条不刷新
                     {
                         if (obj.Visible)
@@ -370,10 +372,11 @@ namespace Colpanel
             }
             catch (Exception err)
             {
+                // The timer is switched off before the message box, whose message loop would
+                // otherwise run a failing pass again every 10 ms.
+                timershow.Enabled = false;
                 MessageBox.Show(err.Message);
             }
-            // The timer is switched off even after an error, so a failing pass does not repeat
-            // every 10 ms.
             timershow.Enabled = false;
         }
     }

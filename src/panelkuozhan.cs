@@ -31,8 +31,8 @@ namespace Colpanel
         public static void setscrollbarnum(this DevComponents.DotNetBar.ScrollBar.HScrollBarAdv bar, int num, int maxscrollvalue)
         {
             // With maxscrollvalue 1800, onenum is 20. num is capped at 1800 for the thumb
-            // calculation.
-            int onenum = maxscrollvalue / 90;
+            // calculation. onenum rounds up and is at least 1, so nixu / onenum stays within 0..90.
+            int onenum = System.Math.Max(1, (maxscrollvalue + 89) / 90);
             int x = 0;
             int y = 0;
 
@@ -69,7 +69,7 @@ namespace Colpanel
         {
             // Same rule as the horizontal overload. onenum is 20 for 1800, and num is capped at
             // 1800 for the thumb size.
-            int onenum = maxscrollvalue / 90;
+            int onenum = System.Math.Max(1, (maxscrollvalue + 89) / 90);
             int x=0;
             int y=0;
             bar.Minimum = 0;

@@ -24,6 +24,24 @@ namespace Colpanel.Tests
     {
         private Form form = new Form();
         private WheelColpanel panel = new WheelColpanel();
+        private System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer();
+        private int boxes = 0;
+
+        /// <summary>
+        /// 关掉面板弹出的消息框并计数，出错时测试失败而不是卡住。
+        /// </summary>
+        public ColpanelTests()
+        {
+            closer.Interval = 50;
+            closer.Tick += (s, e) =>
+            {
+                foreach (Form box in new System.Collections.ArrayList(Application.OpenForms))
+                {
+                    if (box != form) { box.Close(); boxes++; }
+                }
+            };
+            closer.Start();
+        }
 
         /// <summary>
         /// 一个 200x300 的 Colpanel 放在显示的 Form 中，加入子控件后初始化。
@@ -61,6 +79,7 @@ namespace Colpanel.Tests
 
         public void Dispose()
         {
+            closer.Dispose();
             form.Dispose();
         }
 
@@ -175,6 +194,21 @@ namespace Colpanel.Tests
         }
 
         [Fact]
+        public void ChildWithOtherTagDataIsLeftOutOfLayout()
+        {
+            Control[] objs = Show(new Rectangle(10, 20, 50, 30));
+            Label other = new Label { Bounds = new Rectangle(10, 600, 50, 30), Tag = "data" };
+            panel.Controls.Add(other);
+            other.Top = 700;
+            objs[0].Top = 500;
+            Pump();
+            Assert.Equal(0, boxes);
+            Assert.Equal("data", other.Tag);
+            Assert.True(panel.vScrollBarAdv1.Visible);
+            Assert.Equal(530 - 300, VRange);
+        }
+
+        [Fact]
         public void ObjrefstateFalsePausesLayoutUntilTrue()
         {
             Control[] objs = Show(new Rectangle(10, 20, 50, 30));
@@ -199,14 +233,16 @@ namespace Colpanel.Tests
         }
 
         [Theory]
-        [InlineData(0, 10, 11)]
-        [InlineData(200, 1333, 1133)]
-        [InlineData(1800, 1894, 94)]
-        [InlineData(3600, 3789, 189)]
-        public void SetscrollbarnumSizesBothBarTypes(int num, int maximum, int largechange)
+        [InlineData(0, 1800, 10, 11)]
+        [InlineData(200, 1800, 1333, 1133)]
+        [InlineData(1800, 1800, 1894, 94)]
+        [InlineData(3600, 1800, 3789, 189)]
+        [InlineData(50, 50, 90, 40)]
+        [InlineData(500, 500, 568, 68)]
+        public void SetscrollbarnumSizesBothBarTypes(int num, int maxscrollvalue, int maximum, int largechange)
         {
-            panel.vScrollBarAdv1.setscrollbarnum(num, 1800);
-            panel.hScrollBarAdv1.setscrollbarnum(num, 1800);
+            panel.vScrollBarAdv1.setscrollbarnum(num, maxscrollvalue);
+            panel.hScrollBarAdv1.setscrollbarnum(num, maxscrollvalue);
             Assert.Equal(maximum, panel.vScrollBarAdv1.Maximum);
             Assert.Equal(largechange, panel.vScrollBarAdv1.LargeChange);
             Assert.Equal(maximum, panel.hScrollBarAdv1.Maximum);
