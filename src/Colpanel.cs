@@ -73,7 +73,7 @@ namespace Colpanel
                     // pass runs on a half-hooked panel.
                     thisobjrefstate = true;
                     Isobjchange = true;
-                    scrollchane = true;
+                    scrollchange = true;
                 }
             }
             catch (Exception err)
@@ -83,9 +83,9 @@ namespace Colpanel
         }
         void scrollValueChanged(object sender, EventArgs e)
         {
-            // scrollchane is false while the layout pass runs. Value changes caused by its own
+            // scrollchange is false while the layout pass runs. Value changes caused by its own
             // clamping therefore do not set refobj or re-arm the timer.
-            if (scrollchane && timershow!=null)
+            if (scrollchange && timershow!=null)
             {
                 refobj = true;
                 timershow.Enabled = true;
@@ -232,11 +232,11 @@ namespace Colpanel
         }
         private bool thisobjrefstate = false;
         private bool Isobjchange = false;
-        private bool scrollchane = false;
+        private bool scrollchange = false;
         private bool refobj = false;
         private void refall()
         {
-            scrollchane = false;
+            scrollchange = false;
             // The bars may have been reparented elsewhere; this puts them back so they overlay
             // this panel.
             if (vScrollBarAdv1.Parent != this)
@@ -358,7 +358,7 @@ namespace Colpanel
                 }
                 Isobjchange = true;
             }
-            scrollchane = true;
+            scrollchange = true;
         }
         private int objs_width=0;
         private int objs_height=0;
