@@ -31,35 +31,36 @@ namespace Colpanel
         public static void setscrollbarnum(this DevComponents.DotNetBar.ScrollBar.HScrollBarAdv bar, int num, int maxscrollvalue)
         {
             // With maxscrollvalue 1800, onenum is 20. num is capped at 1800 for the thumb
-            // calculation. onenum rounds up and is at least 1, so nixu / onenum stays within 0..90.
+            // calculation. onenum rounds up and is at least 1, so thumbnum / onenum stays within
+            // 0..90.
             int onenum = System.Math.Max(1, (maxscrollvalue + 89) / 90);
-            int x = 0;
-            int y = 0;
+            int maximum = 0;
+            int largechange = 0;
 
             bar.Minimum = 0;
 
             if (num == 0)
             {
-                x = 10;
-                y = 11;
+                maximum = 10;
+                largechange = 11;
             }
             else
             {
-                int nixu;
+                int thumbnum;
                 if (num > maxscrollvalue)
-                    nixu = maxscrollvalue;
+                    thumbnum = maxscrollvalue;
                 else
-                    nixu = num;
+                    thumbnum = num;
                 // Chosen so that Maximum-LargeChange equals num, while the thumb shrinks as num
-                // grows. For example, num 200 gives 200/20 = 10, a divisor of 100-85 = 15, x =
-                // 1333 and y = 1133. At num 1800 the divisor reaches 95, giving x = 1894 and y =
-                // 94.
-                x = num * 100 / (100 - (95 - nixu / onenum));
-                y = x - num;
+                // grows. For example, num 200 gives 200/20 = 10, a divisor of 100-85 = 15,
+                // maximum = 1333 and largechange = 1133. At num 1800 the divisor reaches 95,
+                // giving maximum = 1894 and largechange = 94.
+                maximum = num * 100 / (100 - (95 - thumbnum / onenum));
+                largechange = maximum - num;
             }
 
-            bar.Maximum = x;
-            bar.LargeChange = y;
+            bar.Maximum = maximum;
+            bar.LargeChange = largechange;
             bar.SmallChange = 1;
         }
         /// <summary>
@@ -70,30 +71,30 @@ namespace Colpanel
             // Same rule as the horizontal overload. onenum is 20 for 1800, and num is capped at
             // 1800 for the thumb size.
             int onenum = System.Math.Max(1, (maxscrollvalue + 89) / 90);
-            int x=0;
-            int y=0;
+            int maximum=0;
+            int largechange=0;
             bar.Minimum = 0;
             
             if (num == 0)
             {
-                x = 10;
-                y = 11;
+                maximum = 10;
+                largechange = 11;
             }
             else
             {
-                int nixu;
+                int thumbnum;
                 if (num > maxscrollvalue)
-                    nixu = maxscrollvalue;
+                    thumbnum = maxscrollvalue;
                 else
-                    nixu = num;
+                    thumbnum = num;
                 // Maximum-LargeChange equals num. For example, num 200 gives Maximum 1333 and
                 // LargeChange 1133.
-                x = num * 100 / (100 - (95 - nixu / onenum));
-                y = x - num;
+                maximum = num * 100 / (100 - (95 - thumbnum / onenum));
+                largechange = maximum - num;
             }
 
-            bar.Maximum = x;
-            bar.LargeChange = y;
+            bar.Maximum = maximum;
+            bar.LargeChange = largechange;
             bar.SmallChange = 1;
         }
     }
